@@ -288,10 +288,10 @@ public class MPGuestRunner : MonoBehaviour {
     }
 
     /// <summary>
-    /// This adds to the scene's coin counter, the same one the local runner uses.
+    /// Left empty on purpose: a remote runner's coins are counted by that player's own client, not
+    /// in this scene's counter.
     /// </summary>
     public void CollectedCoin(int value = 1) {
-        SceneController.scene.coinCollected += value;
     }
 
     public void StartSkate()

@@ -13,7 +13,7 @@ public class StarMap : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (!isLoaded) {
-			EpisodeSave ep = GameController.getEpisodeSave (mapNum);
+			DataStore.Episode ep = GameController.getEpisodeSave (mapNum);
 			int playerStars = ep.stars;
 			Image image1 = star1.GetComponent<Image> ();
 			Image image2 = star2.GetComponent<Image> ();
