@@ -14,10 +14,13 @@ public static class Scenes
 	public static LevelSelectNav select;
 	public static StarPart part;
 	public static tutorialScript tutorial;
+	public static Renderer avatar;
 	public static Runner runner;
+	public static CameraMove cameraMove;
 	public static GameObject groundCheck, floor;
 	public static List<GameObject> triggers;
 	public static Text coins;
+	public static Renderer healthBar;
 	public static Result result;
 	public static Navigation navigation;
 
@@ -42,6 +45,7 @@ public static class Scenes
 	}
 
 	public static Text Label(string name) { return Obj(name).AddComponent<Text>(); }
+	public static readonly Sprite starOn = new Sprite { name = "starOn" }, starOff = new Sprite { name = "starOff" };
 
 	static GameObject Stars(string name, out GameObject star2, out GameObject star3)
 	{
@@ -98,24 +102,40 @@ public static class Scenes
 		shop.normalBtn = new Sprite { name = "normal" };
 		shop.selectedBtn = new Sprite { name = "selected" };
 		shop.anim = shop.gameObject.AddComponent<Animator>();
-		GameObject avatar = Obj("Avatar");
-		avatar.AddComponent<Renderer>();
-		avatar.AddComponent<PuppyCloth>();
+		avatar = Obj("Avatar").AddComponent<Renderer>();
+		avatar.gameObject.AddComponent<PuppyCloth>();
+		shop.gameObject.AddComponent<PlayMenuMusic>();
 	}
 
 	public static void EpisodeSelect()
 	{
 		select = Obj("EpisodeSelect").AddComponent<LevelSelectNav>();
-		StarMap map = Obj("Episode1").AddComponent<StarMap>();
-		map.mapNum = 1;
+		Map(1);
+		part = Part(0);
+	}
+
+	public static StarMap Map(int mapNum)
+	{
+		StarMap map = Obj("Episode" + mapNum).AddComponent<StarMap>();
+		map.mapNum = mapNum;
 		map.star1 = Stars("EpisodeStar", out map.star2, out map.star3);
 		map.locked = Obj("EpisodeLocked");
 		map.button = Obj("EpisodeButton");
-		part = Obj("Part1").AddComponent<StarPart>();
-		part.partNum = 0;
-		part.star1 = Stars("PartStar", out part.star2, out part.star3);
-		part.locked = Obj("PartLocked");
-		part.button = Obj("PartButton");
+		map.starOn = starOn;
+		map.starOff = starOff;
+		return map;
+	}
+
+	public static StarPart Part(int partNum)
+	{
+		StarPart p = Obj("Part" + partNum).AddComponent<StarPart>();
+		p.partNum = partNum;
+		p.star1 = Stars("PartStar", out p.star2, out p.star3);
+		p.locked = Obj("PartLocked");
+		p.button = Obj("PartButton");
+		p.starOn = starOn;
+		p.starOff = starOff;
+		return p;
 	}
 
 	public static void Level()
@@ -150,12 +170,13 @@ public static class Scenes
 
 		GameObject cam = Obj("Main Camera");
 		cam.AddComponent<Camera>();
-		cam.AddComponent<CameraMove>().target = body.transform;
+		cameraMove = cam.AddComponent<CameraMove>();
+		cameraMove.target = body.transform;
+		Obj("Music").AddComponent<PlayGameMusic>();
 		coins = Label("Coins");
 		coins.gameObject.AddComponent<ScoreDisplay>();
-		GameObject health = Obj("HealthBar");
-		health.AddComponent<Renderer>();
-		health.AddComponent<HealthDisplay>().barNum = 1;
+		healthBar = Obj("HealthBar").AddComponent<Renderer>();
+		healthBar.gameObject.AddComponent<HealthDisplay>().barNum = 1;
 	}
 
 	public static T Trigger<T>(string name, string tag, float x) where T : Component, new()
@@ -195,8 +216,8 @@ public static class Scenes
 		result.distanceTxt = Label("Distance");
 		result.scoreTxt = Label("Score");
 		result.stars = new[] { Obj("Star1").AddComponent<Image>(), Obj("Star2").AddComponent<Image>(), Obj("Star3").AddComponent<Image>() };
-		result.starOn = new Sprite { name = "starOn" };
-		result.starOff = new Sprite { name = "starOff" };
+		result.starOn = starOn;
+		result.starOff = starOff;
 		navigation = result.gameObject.AddComponent<Navigation>();
 	}
 }
