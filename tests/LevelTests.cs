@@ -24,6 +24,7 @@ public class LevelTests : GameTest
 		Land();
 		Host.Frames(60);
 		Assert.Equal(10f, body.velocity.x);
+		Assert.Equal(10f, runner.GetComponent<Animator>().GetFloat("Speed"));
 		Assert.InRange(SceneController.scene.runDistance, 9, 10);
 		Assert.InRange(SceneController.scene.runTime, 1.0, 1.1);
 
@@ -54,6 +55,7 @@ public class LevelTests : GameTest
 	public void Job10_ObstaclesAndHealth_DeathStopsAndLoadsResult()
 	{
 		Runner runner = Level();
+		Touch(Scenes.triggers[0], runner.gameObject);
 		Touch(Trigger("Blocker"), runner.gameObject);
 		Assert.Equal(50, runner.curHealth);
 		Assert.True(runner.GetComponent<Animator>().GetBool("Roll"));
@@ -68,7 +70,15 @@ public class LevelTests : GameTest
 		Assert.Equal("city1Scene", ActiveScene);
 		Host.Frames(2);
 		Assert.Equal("resultScene", ActiveScene);
+
+		// A death adds the run's coins but completes nothing, and the menu shows no ad.
 		Assert.False(Game.isFinish);
+		Assert.Equal(1, GameController.TotalCoinCollected);
+		Assert.False(GameController.getLevelSave(1).isCompleted);
+		Assert.Equal(0, GameController.LastCompletedLevel);
+		Assert.DoesNotContain("Interstitial shown", Logged(Scenes.navigation.LoadMenu));
+		Host.Frame();
+		Assert.Equal("mainMenuScene", ActiveScene);
 	}
 
 	[Theory]
@@ -120,6 +130,7 @@ public class LevelTests : GameTest
 		Host.Frame();
 		Assert.Equal(1, SceneController.scene.coinCollected);
 		Assert.Equal("1", Scenes.coins.text);
+		Assert.Single(runner.GetComponent<AudioSource>().oneShots);
 
 		Touch(second, runner.magnet);
 		Host.Frames(10);
@@ -251,9 +262,9 @@ public class LevelTests : GameTest
 		DataStore.LoadLocal();
 		Assert.Equal(3, GameController.TotalCoinCollected);
 
-		Scenes.navigation.NextBtnPressed();
+		Assert.Contains("Interstitial shown", Logged(Scenes.navigation.LoadMenu));
 		Host.Frame();
-		Assert.Equal("tutorial2Scene", ActiveScene);
+		Assert.Equal("mainMenuScene", ActiveScene);
 		Load("episodeSelectScene");
 		StarPart second = Scenes.Part(1);
 		Host.Frame();
@@ -302,19 +313,16 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_LevelResult_DeathAddsCoinsButCompletesNothing()
+	public void Job14_LevelResult_NextLevelAndRunAgain()
 	{
 		Boot();
-		Game.isFinish = false;
 		Game.lastLevelInt = 1;
-		Game.coinCollected = 2;
 		Game.lastScene = "city1Scene";
 		Load("resultScene");
-		Assert.False(GameController.getLevelSave(1).isCompleted);
-		Assert.Equal(0, GameController.LastCompletedLevel);
-		Assert.Equal(2, GameController.TotalCoinCollected);
-		Assert.Equal("0", Scenes.result.scoreTxt.text);
-		Assert.DoesNotContain("Interstitial shown", Logged(Scenes.navigation.LoadMenu));
+		Scenes.navigation.NextBtnPressed();
+		Host.Frame();
+		Assert.Equal("tutorial2Scene", ActiveScene);
+		Load("resultScene");
 		Scenes.navigation.RunAgain();
 		Host.Frame();
 		Assert.Equal("city1Scene", ActiveScene);

@@ -57,6 +57,7 @@ public class SaveTests : GameTest
 		Host.Frames(2);
 		Assert.Equal(DataStore.SaveStatus.Success, DataStore.saveToCloudStatus);
 		Assert.Equal(7, Cloud().totalCoin);
+		Assert.Equal(TimeSpan.FromSeconds(20), NativeClient.Slots["savedGame"].PlayedTime);
 
 		DataStore.SignOut();
 		Assert.False(DataStore.isSignIn);

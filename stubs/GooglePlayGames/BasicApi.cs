@@ -54,7 +54,7 @@ namespace GooglePlayGames
 
 namespace GooglePlayGames.BasicApi
 {
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum DataSource { ReadCacheOrNetwork }
 
 	public class PlayGamesClientConfiguration
 	{
@@ -138,7 +138,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 {
 	public class Participant
 	{
-		public enum ParticipantStatus { Invited, Joined, Declined, Left }
+		public enum ParticipantStatus { Joined, Left }
 		public string ParticipantId;
 		public string DisplayName;
 		public ParticipantStatus Status = ParticipantStatus.Joined;

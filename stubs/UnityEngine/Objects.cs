@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -101,7 +100,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 	}
@@ -134,10 +132,11 @@ namespace UnityEngine
 				methods[key] = method;
 			}
 			if (method == null) return;
+			// As in Unity, an exception in a script is logged and the frame goes on.
 			try {
 				method.Invoke(this, args);
 			} catch (TargetInvocationException e) {
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				Debug.LogError(e.InnerException);
 			}
 		}
 	}

@@ -17,7 +17,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return timeScale / 60f; } }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Ended }
 
 	public struct Touch
 	{
@@ -156,7 +156,7 @@ namespace UnityEngine.SceneManagement
 		public string name;
 	}
 
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	/// <summary>
 	/// A load asked during a frame happens at its end: every object not kept by DontDestroyOnLoad is

@@ -147,14 +147,12 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		Material own;
-		public Material material { get { return own ?? (own = new Material()); } set { own = value; } }
+		public Material material = new Material();
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Color color = Color.white;
-		public Sprite sprite;
 	}
 
 	public class TextMesh : Component
