@@ -14,18 +14,19 @@ using Xunit;
 /// Each test starts from a clean game: the game's and the stand-ins' static state made anew, a
 /// fresh data folder, and the example's scene builders answering scene loads.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
 	protected GameTest()
 	{
-		Restart();
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("runner-test").FullName;
+		Restart(Directory.CreateTempSubdirectory("runner-test").FullName);
 	}
 
+	public void Dispose() { Directory.Delete(Application.persistentDataPath, true); }
+
 	/// <summary>A new run of the game on the same device: statics anew, the data folder kept.</summary>
-	protected static void Restart()
+	protected static void Restart(string dataPath = null)
 	{
-		string dataPath = Application.persistentDataPath;
+		dataPath = dataPath ?? Application.persistentDataPath;
 		foreach (Type t in typeof(GameController).Assembly.GetTypes()) {
 			if (t.ContainsGenericParameters) continue;
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
