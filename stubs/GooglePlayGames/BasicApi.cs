@@ -110,15 +110,14 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public struct SavedGameMetadataUpdate
 	{
 		public TimeSpan? PlayedTime;
-		public string Description;
 
 		public struct Builder
 		{
 			TimeSpan? playedTime;
-			string description;
 			public Builder WithUpdatedPlayedTime(TimeSpan time) { playedTime = time; return this; }
-			public Builder WithUpdatedDescription(string text) { description = text; return this; }
-			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate { PlayedTime = playedTime, Description = description }; }
+			/// <summary>The description is shown only in the services' own UI, so it is not kept.</summary>
+			public Builder WithUpdatedDescription(string text) { return this; }
+			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate { PlayedTime = playedTime }; }
 		}
 	}
 

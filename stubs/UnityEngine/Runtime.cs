@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static readonly float fixedDeltaTime = 1f / 60f;
-		/// <summary>One frame is 1/60 s of game time.</summary>
+		/// <summary>One frame is 1/60 s times timeScale.</summary>
 		public static float deltaTime { get { return timeScale / 60f; } }
 	}
 

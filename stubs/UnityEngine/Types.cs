@@ -163,7 +163,6 @@ namespace UnityEngine
 	/// <summary>An orthographic camera: the view spans orthographicSize up and down and aspect times that sideways.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float aspect = 16f / 9f;
 
