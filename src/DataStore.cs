@@ -235,9 +235,9 @@ public class DataStore{
 				
 				BinaryFormatter bf = new BinaryFormatter ();
 				bf.Binder = new SaveDataBinder();
-				FileStream file = File.Open (Application.persistentDataPath + SAVEFILE, FileMode.Open);  
-				saveGame = (DataStore) bf.Deserialize (file);  
-				file.Close ();  
+				using (FileStream file = File.Open (Application.persistentDataPath + SAVEFILE, FileMode.Open)) {
+					saveGame = (DataStore) bf.Deserialize (file);
+				}
 
 				Debug.Log("Save Game load from LOCAL.");
 				
@@ -278,9 +278,9 @@ public class DataStore{
 
 				BinaryFormatter bf = new BinaryFormatter ();
 				bf.Binder = new SaveDataBinder();
-				FileStream file = File.Open (Application.persistentDataPath + SAVEFILE, FileMode.Open);  
-				saveTemp = (DataStore) bf.Deserialize (file);  
-				file.Close ();
+				using (FileStream file = File.Open (Application.persistentDataPath + SAVEFILE, FileMode.Open)) {
+					saveTemp = (DataStore) bf.Deserialize (file);
+				}
 
 				return saveTemp;
 			}

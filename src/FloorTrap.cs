@@ -28,12 +28,12 @@ public class FloorTrap : MonoBehaviour
     {
     	if (col.CompareTag("Player"))
     	{
-    		// A deadly trap clears skating before the check below, so the single-player runner
-    		// always takes damage.
-    		if (deadly)
+    		// A deadly trap ends skating through the runner's own end before the check below, so
+    		// the single-player runner always takes damage.
+    		if (deadly && player.isSkate)
     		{
     			player.skateTimer = 0;
-    			player.isSkate = false;
+    			player.EndSkate();
     		}
     		
     		if (!player.isSkate)

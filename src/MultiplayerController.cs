@@ -488,6 +488,7 @@ public class MultiplayerController: MonoBehaviour, RealTimeMultiplayerListener
 			isRoomCreated = true;
 			GetAllParticipants();
 		}
+		isRoomCreateFailed = !success;
 	}
 	
 	public void OnLeftRoom()

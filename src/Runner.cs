@@ -170,12 +170,12 @@ public class Runner : MonoBehaviour
                     // Only the vertical part of the swipe counts; sideways movement is ignored.
                     float swipeDistVertical = (new Vector3(0, touch.position.y, 0) - new Vector3(0, startPos.y, 0)).magnitude;
 
-                    if (swipeDistVertical > minSwipeDistY)
+                    if (swipeDistVertical > minSwipeDistY || isSlideBtnDown || isJumpBtnDown)
                     {
                         float swipeValue = Mathf.Sign(touch.position.y - startPos.y);
-                        // A touch that pressed an on-screen button also ends as a touch, so the
-                        // swipe is skipped once and the button flags are cleared instead of
-                        // jumping or sliding twice.
+                        // A touch that pressed an on-screen button also ends as a touch, whatever
+                        // its length, so the swipe is skipped once and the button flags are
+                        // cleared instead of jumping or sliding twice.
                         if (!isSlideBtnDown && !isJumpBtnDown)
                         {
                             if (swipeValue > 0 && Time.timeScale > 0) //up swipe
@@ -234,16 +234,7 @@ public class Runner : MonoBehaviour
 					this.setAlpha(0.1f);
 				}
 			} else {
-				this.isSkate = false;
-				// The magnet is only turned on with the skate, so it is turned off here too.
-				this.magnet.SetActive (false);
-                this.audioSourceLoop.Stop();
-
-                if (this.skateboard != null)
-                {
-                    this.skateboard.SetActive(false);
-                }
-
+				this.EndSkate();
             }
 		}
 
@@ -455,6 +446,19 @@ public class Runner : MonoBehaviour
         if (this.skateboard != null)
         {
             this.skateboard.SetActive(true);
+        }
+    }
+
+    public void EndSkate()
+    {
+        this.isSkate = false;
+        // The magnet is only turned on with the skate, so it is turned off here too.
+        this.magnet.SetActive (false);
+        this.audioSourceLoop.Stop();
+
+        if (this.skateboard != null)
+        {
+            this.skateboard.SetActive(false);
         }
     }
 

@@ -31,10 +31,13 @@ public class SettingNav : MonoBehaviour {
     }
 
     /// <summary>
-    /// Saves and reloads on demand from the settings screen.
+    /// Saves and reloads on demand from the settings screen; saving adds no run to the totals.
     /// </summary>
     public void TestSaveBtnPressed() {
-        GameController.saveData();
+        DataStore.SaveLocal();
+        if (DataStore.isSignIn) {
+            DataStore.SaveCloud();
+        }
     }
 
     public void TestLoadBtnPressed() {

@@ -52,6 +52,23 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void Job09_SwipeRightAfterAnOnScreenButtonActs()
+	{
+		Runner runner = Level();
+		Land();
+		Input.AddTouch(TouchPhase.Began, new Vector2(0, 100));
+		Host.Frame();
+		runner.SlideBtnDown();
+		Input.AddTouch(TouchPhase.Ended, new Vector2(0, 100));
+		Host.Frame();
+		Input.AddTouch(TouchPhase.Began, new Vector2(0, 100));
+		Host.Frame();
+		Input.AddTouch(TouchPhase.Ended, new Vector2(0, 500));
+		Host.Frame();
+		Assert.Equal(10f, runner.GetComponent<Rigidbody2D>().velocity.y, 3);
+	}
+
+	[Fact]
 	public void Job10_ObstaclesAndHealth_DeathStopsAndLoadsResult()
 	{
 		Runner runner = Level();
@@ -117,6 +134,8 @@ public class LevelTests : GameTest
 		Touch(deadly.gameObject, runner.gameObject);
 		Assert.False(runner.isSkate);
 		Assert.Equal(50, runner.curHealth);
+		Assert.False(runner.magnet.activeSelf);
+		Assert.False(runner.audioSourceLoop.isPlaying);
 	}
 
 	[Fact]
@@ -262,7 +281,7 @@ public class LevelTests : GameTest
 		DataStore.LoadLocal();
 		Assert.Equal(3, GameController.TotalCoinCollected);
 
-		Assert.Contains("Interstitial shown", Logged(Scenes.navigation.LoadMenu));
+		Assert.Contains("Interstitial shown: ca-app-pub-0000000000000000/0000000000", Logged(Scenes.navigation.LoadMenu));
 		Host.Frame();
 		Assert.Equal("mainMenuScene", ActiveScene);
 		Load("episodeSelectScene");

@@ -106,6 +106,23 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void Job04_TestSaveAddsNoRunToTheTotals()
+	{
+		Boot();
+		Game.coinCollected = 5;
+		Game.runDistance = 20;
+		DataStore.saveGame.totalCoin = 5;
+		SettingNav nav = Settings().GetComponent<SettingNav>();
+		nav.TestSaveBtnPressed();
+		nav.TestSaveBtnPressed();
+		Host.Frames(4);
+		Assert.Equal(5, Cloud().totalCoin);
+		DataStore.LoadLocal();
+		Assert.Equal(5, GameController.TotalCoinCollected);
+		Assert.Equal(0, DataStore.saveGame.totalRunDistance);
+	}
+
+	[Fact]
 	public void Job05_MusicAndSounds()
 	{
 		Boot();

@@ -112,6 +112,31 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
+	public void Job18_InviteSignedOutComesBackThenOpensOnceSignedIn()
+	{
+		NativeClient.DismissSignIn = true;
+		Boot();
+		NativeClient.DismissSignIn = false;
+		Load("multiplayerSelectScene");
+		MultiplayerSelectNav select = Obj("MultiplayerSelect").AddComponent<MultiplayerSelectNav>();
+		select.inviteFriendBtnPressed();
+		Host.Frame();
+		Assert.Equal("roomScene", ActiveScene);
+		Room();
+		Assert.Equal("multiplayerSelectScene", ActiveScene);
+		Assert.Null(NativeClient.Room);
+
+		Obj("MultiplayerSelect").AddComponent<MultiplayerSelectNav>().inviteFriendBtnPressed();
+		Host.Frames(2);
+		Assert.Equal("roomScene", ActiveScene);
+		Room();
+		NativeClient.Join("p2", "Remote Beagle");
+		Host.Frame();
+		Assert.True(Mpc.isRoomCreated);
+		Assert.Equal("roomScene", ActiveScene);
+	}
+
+	[Fact]
 	public void Job18_Room_NewerPeerShowsTheUpdateDialog()
 	{
 		RoomNavScript room = OpenRoom();

@@ -27,13 +27,18 @@ public class SaveTests : GameTest
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void Job02_LocalSave_ForeignOrUnreadableFileGivesFreshSave(bool foreign)
+	public void Job02_LocalSave_ForeignOrUnreadableFileGivesFreshSaveWrittenOverNext(bool foreign)
 	{
 		File.WriteAllBytes(Application.persistentDataPath + "/savedGames.gd", foreign ? Serialize(new Foreign()) : new byte[] { 1, 2, 3 });
 		DataStore.saveGame.totalCoin = 5;
 		DataStore.LoadLocal();
 		Assert.Equal(0, GameController.TotalCoinCollected);
 		Assert.True(GameController.loadingCompleted);
+
+		DataStore.saveGame.totalCoin = 7;
+		DataStore.SaveLocal();
+		DataStore.LoadLocal();
+		Assert.Equal(7, DataStore.LoadLocalforCmp().totalCoin);
 	}
 
 	[Fact]

@@ -165,8 +165,13 @@ namespace GooglePlayGames.Native
 
 		static void OpenRoom(uint min, RealTimeMultiplayerListener roomListener)
 		{
-			Room = new List<Participant> { Player };
 			listener = roomListener;
+			if (!SignedIn) {
+				// The services set up no room for a player who is not signed in.
+				Host.Later(() => roomListener.OnRoomConnected(false));
+				return;
+			}
+			Room = new List<Participant> { Player };
 			minOpponents = min;
 			connected = false;
 		}
