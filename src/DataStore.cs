@@ -211,9 +211,9 @@ public class DataStore{
 
 		BinaryFormatter bf = new BinaryFormatter();
 		// This overwrites any existing save. Exceptions are not caught here and reach the caller.
-		FileStream file = File.Create (Application.persistentDataPath + SAVEFILE); 
-		bf.Serialize(file, saveGame);
-		file.Close();
+		using (FileStream file = File.Create (Application.persistentDataPath + SAVEFILE)) {
+			bf.Serialize(file, saveGame);
+		}
 
 		Debug.Log("Save game to Local Success.");
 	}
@@ -439,13 +439,14 @@ public class DataStore{
 		         			DataSource.ReadCacheOrNetwork,
 		         			ConflictResolutionStrategy.UseLongestPlaytime,
 		        			(status, game) => {
-						// On a failed reopen nothing is committed and saveToCloudStatus stays
-						// InProgress.
+						// On a failed reopen nothing is committed and the save is marked Failed.
 						if (status == SavedGameRequestStatus.Success) {
 
 							Debug.Log("SaveMeta Opened successfully.");
 							gameMeta = game;
 							UpdateGameMeta(playTime, savedGameClient, data);
+						} else {
+							saveToCloudStatus = SaveStatus.Failed;
 						}
 					});
 			}

@@ -316,6 +316,7 @@ public class MPGuestRunner : MonoBehaviour {
     public void EndSkate()
     {
         isSkate = false;
+        setAlpha(1f);
         audioSourceLoop.Stop();
         if (skateboard != null)
             skateboard.SetActive(false);
@@ -343,6 +344,7 @@ public class MPGuestRunner : MonoBehaviour {
     public void EndRocket()
     {
         isRocket = false;
+        setAlpha(1f);
         if (rocket != null)
             rocket.SetActive(false);
         audioSourceLoop.Stop();

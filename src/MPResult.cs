@@ -82,7 +82,8 @@ public class MPResult : MonoBehaviour {
             winnerTxt.SetActive(true);
             
             myPlace = GetMyPlace();
-            SetNameTxt(winnerTxt,listingName[myPlace]);
+            if (myPlace >= 0 && myPlace < listingName.Length)
+                SetNameTxt(winnerTxt,listingName[myPlace]);
 
             // Counts up one coin per frame toward game.coinCollected, which already includes the
             // prize from saveGame. A sound plays on every 5th coin.
@@ -191,15 +192,16 @@ public class MPResult : MonoBehaviour {
 
         Material _mat = avatar.GetComponent<Renderer>().material;
         _mat.SetTexture("_MainTex", game.puppyColors[puppyColor]);
-        _mat.SetTexture("_Overlay2Tex", game.puppyCloths[puppyCloth]);
-        _mat.SetTexture("_Overlay1Tex", game.puppyCollars[puppyCollar]);
+        _mat.SetTexture("_Overlay1Tex", game.puppyCloths[puppyCloth]);
+        _mat.SetTexture("_Overlay2Tex", game.puppyCollars[puppyCollar]);
     }
 
     private void saveGame() {
         Debug.Log("saveGame()");
         myPlace = GetMyPlace();
-        // The prize is added to the saved coin total before saveData writes it.
-        int _collected = listingPrize[myPlace];
+        // The prize is added to the saved coin total before saveData writes it. A player with no
+        // place in finishedPlayers, or past fourth, gets none.
+        int _collected = myPlace >= 0 && myPlace < listingPrize.Length ? listingPrize[myPlace] : 0;
         game.coinCollected += _collected;
         GameController.saveData();
 

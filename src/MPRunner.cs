@@ -146,12 +146,12 @@ public class MPRunner : MonoBehaviour {
                     // Only the vertical part of the swipe is measured.
                     float _distance = (new Vector3(0, _touch.position.y, 0) - new Vector3(0, startPos.y, 0)).magnitude;
 
-                    if (_distance > minSwipeDistY)
+                    if (_distance > minSwipeDistY || isSlideBtnDown || isJumpBtnDown)
                     {
                         float _sign = Mathf.Sign(_touch.position.y - startPos.y);
 
                         // A touch that started on an on-screen button is not read as a swipe. Its
-                        // release just clears the button flags.
+                        // release, whatever its length, just clears the button flags.
                         if (!isSlideBtnDown && !isJumpBtnDown)
                         {
                             if (_sign > 0 && Time.timeScale > 0)
@@ -390,6 +390,7 @@ public class MPRunner : MonoBehaviour {
     public void EndSkate()
     {
         isSkate = false;
+        setAlpha(1f);
         audioSourceLoop.Stop();
         if (skateboard != null)
             skateboard.SetActive(false);
@@ -422,6 +423,7 @@ public class MPRunner : MonoBehaviour {
     public void EndRocket()
     {
         isRocket = false;
+        setAlpha(1f);
         if (rocket != null)
             rocket.SetActive(false);
         audioSourceLoop.Stop();

@@ -252,7 +252,8 @@ public class MultiplayerController: MonoBehaviour, RealTimeMultiplayerListener
 
 	public List<Participant> participants = new List<Participant>();
 	/// <summary>
-	/// Rebuilt on each room callback from the connected participants, in their order.
+	/// Updated on each room callback from the connected participants, new ones added in their
+	/// order; a player who leaves after finishing stays for the ranking.
 	/// </summary>
 	public List<MPlayer> players = new List<MPlayer>();
 	/// <summary>
@@ -385,13 +386,14 @@ public class MultiplayerController: MonoBehaviour, RealTimeMultiplayerListener
 	public void GetAllParticipants() {
 		participants = PlayGamesPlatform.Instance.RealTime.GetConnectedParticipants();
 
-		// clear players
-		players.Clear();
+		// drop the players gone from the room, but keep those who finished, so the players still
+		// here keep their results and looks and the finishers keep their place
+		players.RemoveAll(p => !p.isFinish && !participants.Exists(x => x.ParticipantId == p.playerId));
 
 		foreach (var participant in participants) {
 			bool haveAdded = false;
 
-			foreach (var p in players) {
+			foreach (var p in players.ToList()) {
 				if (participant.ParticipantId == p.playerId) {
 					p.displayName = participant.DisplayName;
 

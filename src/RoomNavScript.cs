@@ -80,8 +80,8 @@ public class RoomNavScript : MonoBehaviour
 					ps = 0;
 				
 				mat.SetTexture("_MainTex", game.puppyColors[pc]);
-				mat.SetTexture("_Overlay2Tex", game.puppyCloths[pa]);
-				mat.SetTexture("_Overlay1Tex", game.puppyCollars[ps]);
+				mat.SetTexture("_Overlay1Tex", game.puppyCloths[pa]);
+				mat.SetTexture("_Overlay2Tex", game.puppyCollars[ps]);
 			}
 			else
 			{

@@ -454,7 +454,9 @@ public class Runner : MonoBehaviour
         this.isSkate = false;
         // The magnet is only turned on with the skate, so it is turned off here too.
         this.magnet.SetActive (false);
-        this.audioSourceLoop.Stop();
+        // The loop is shared with the rocket, so it is stopped only while it plays the skate.
+        if (this.audioSourceLoop.clip == this.skateClip)
+            this.audioSourceLoop.Stop();
 
         if (this.skateboard != null)
         {

@@ -67,6 +67,20 @@ public abstract class GameTest : IDisposable
 	protected static Text Label(string name) { return Scenes.Label(name); }
 	protected static Image Button(string name) { return Obj(name).AddComponent<Image>(); }
 
+	/// <summary>A finger taps an on-screen button in place, then swipes up.</summary>
+	protected static void TapThenSwipeUp(Action pressButton)
+	{
+		Input.AddTouch(TouchPhase.Began, new Vector2(0, 100));
+		Host.Frame();
+		pressButton();
+		Input.AddTouch(TouchPhase.Ended, new Vector2(0, 100));
+		Host.Frame();
+		Input.AddTouch(TouchPhase.Began, new Vector2(0, 100));
+		Host.Frame();
+		Input.AddTouch(TouchPhase.Ended, new Vector2(0, 500));
+		Host.Frame();
+	}
+
 	protected static void Touch(GameObject target, GameObject other)
 	{
 		target.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>() ?? other.AddComponent<Collider2D>());

@@ -56,15 +56,7 @@ public class LevelTests : GameTest
 	{
 		Runner runner = Level();
 		Land();
-		Input.AddTouch(TouchPhase.Began, new Vector2(0, 100));
-		Host.Frame();
-		runner.SlideBtnDown();
-		Input.AddTouch(TouchPhase.Ended, new Vector2(0, 100));
-		Host.Frame();
-		Input.AddTouch(TouchPhase.Began, new Vector2(0, 100));
-		Host.Frame();
-		Input.AddTouch(TouchPhase.Ended, new Vector2(0, 500));
-		Host.Frame();
+		TapThenSwipeUp(runner.SlideBtnDown);
 		Assert.Equal(10f, runner.GetComponent<Rigidbody2D>().velocity.y, 3);
 	}
 

@@ -207,6 +207,9 @@ public class MultiplayerTests : GameTest
 		runner.grounded = true;
 		runner.Jump();
 		Assert.Equal(MPMessage.ActionType.Jump, LastSent(MPMessage.MessageType.RunAction).action);
+		// A tap on the on-screen slide button, then a swipe up that jumps.
+		TapThenSwipeUp(runner.SlideBtnDown);
+		Assert.Equal(MPMessage.ActionType.Jump, LastSent(MPMessage.MessageType.RunAction).action);
 		GameObject blocker = Obj("Blocker");
 		blocker.AddComponent<Blocker>();
 		Touch(blocker, me);
@@ -217,6 +220,13 @@ public class MultiplayerTests : GameTest
 		Host.Frames(60);
 		Assert.True(guestRunner.isSkate);
 		Assert.InRange(guest.transform.position.x, 50f, 66f);
+		// The remote skate ends while the guest blinks at its faint alpha.
+		guestRunner.skateTimer = 56;
+		Host.Frame();
+		Receive("p2", MPMessage.MessageType.RunState, null, new[] { 60f, 0f, 10f, 0f }, new[] { false, false, false });
+		Host.Frame();
+		Assert.False(guestRunner.isSkate);
+		Assert.Equal(1f, guest.GetComponent<SpriteRenderer>().color.a);
 		Assert.Equal("1.Remote Beagle", hud.nameTxt[0].text);
 		Assert.Equal("2.Local Beagle", hud.nameTxt[1].text);
 
@@ -252,7 +262,12 @@ public class MultiplayerTests : GameTest
 	public void Job20_MultiplayerResult_PrizeByPlaceSavedOnce()
 	{
 		OpenRoom();
+		NativeClient.Join("p3", "Third Beagle");
+		Host.Frame();
 		Receive("p2", MPMessage.MessageType.FinishGame, new[] { 4 }, new[] { 50f });
+		Host.Frame();
+		// A player who has not finished leaves; the finisher keeps the place.
+		NativeClient.Leave("p3");
 		Host.Frame();
 		Game.coinCollected = 5;
 		Mpc.SendFinishGame(60f, 5);
@@ -286,7 +301,7 @@ public class MultiplayerTests : GameTest
 		Assert.Equal("2nd Place", result.winnerTxt.GetComponent<Text>().text);
 		Assert.Equal(155, GameController.TotalCoinCollected);
 		result.BackBtnPressed();
-		Host.Frame();
+		Assert.DoesNotContain("Exception", Logged(Host.Frame));
 		Assert.Null(NativeClient.Room);
 		Assert.Equal("multiplayerSelectScene", ActiveScene);
 	}

@@ -67,6 +67,10 @@ public class SaveTests : GameTest
 		DataStore.SignOut();
 		Assert.False(DataStore.isSignIn);
 		Assert.False(NativeClient.SignedIn);
+		// Signed out, the closed slot can't be reopened, and the save says it failed.
+		DataStore.SaveCloud();
+		Host.Frames(2);
+		Assert.Equal(DataStore.SaveStatus.Failed, DataStore.saveToCloudStatus);
 	}
 
 	[Fact]
