@@ -60,9 +60,9 @@ public class RoomNavScript : MonoBehaviour
 				}
 				nameTxt[i].GetComponent<TextMesh>().text = name;
 				
-				int pc = mpc.players[i].puppyColor;
-				int ps = mpc.players[i].puppyCollar;
-				int pa = mpc.players[i].puppyCloth;
+				int color = mpc.players[i].puppyColor;
+				int collar = mpc.players[i].puppyCollar;
+				int cloth = mpc.players[i].puppyCloth;
 				
 				// Reading .material gives this renderer its own material copy, so each avatar
 				// keeps its own textures.
@@ -70,18 +70,18 @@ public class RoomNavScript : MonoBehaviour
 				
 				// Out-of-range outfit indexes from peers fall back to 0 so the texture lookups
 				// stay in range.
-				if(pc < 0 || pc >= game.puppyColors.Length)
-					pc = 0;
+				if(color < 0 || color >= game.puppyColors.Length)
+					color = 0;
 				
-				if(pa < 0 || pa >= game.puppyCloths.Length)
-					pa = 0;
+				if(cloth < 0 || cloth >= game.puppyCloths.Length)
+					cloth = 0;
 				
-				if(ps < 0 || ps >= game.puppyCollars.Length)
-					ps = 0;
+				if(collar < 0 || collar >= game.puppyCollars.Length)
+					collar = 0;
 				
-				mat.SetTexture("_MainTex", game.puppyColors[pc]);
-				mat.SetTexture("_Overlay1Tex", game.puppyCloths[pa]);
-				mat.SetTexture("_Overlay2Tex", game.puppyCollars[ps]);
+				mat.SetTexture("_MainTex", game.puppyColors[color]);
+				mat.SetTexture("_Overlay1Tex", game.puppyCloths[cloth]);
+				mat.SetTexture("_Overlay2Tex", game.puppyCollars[collar]);
 			}
 			else
 			{
