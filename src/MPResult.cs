@@ -201,8 +201,8 @@ public class MPResult : MonoBehaviour {
         myPlace = GetMyPlace();
         // The prize is added to the saved coin total before saveData writes it. A player with no
         // place in finishedPlayers, or past fourth, gets none.
-        int _collected = myPlace >= 0 && myPlace < listingPrize.Length ? listingPrize[myPlace] : 0;
-        game.coinCollected += _collected;
+        int prize = myPlace >= 0 && myPlace < listingPrize.Length ? listingPrize[myPlace] : 0;
+        game.coinCollected += prize;
         GameController.saveData();
 
         GameController.IncrementingArchievement("YOUR_ACHIEVEMENT_ID_1", GameController.game.boneCollected);
