@@ -7,11 +7,11 @@ public class Rocket : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GameObject mPlayer = GameObject.FindGameObjectWithTag("Player");
+        GameObject pObj = GameObject.FindGameObjectWithTag("Player");
 
-        if (mPlayer != null)
+        if (pObj != null)
         {
-            this.player = mPlayer.GetComponent<Runner>();
+            this.player = pObj.GetComponent<Runner>();
         }
     }
 
