@@ -11,7 +11,7 @@ public class ScoreDisplay : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// The Text is looked up every frame; the label shows coins collected in this run.
-		Text TextMap = this.GetComponent<Text> ();	
-		TextMap.text = SceneController.scene.coinCollected.ToString();
+		Text coinText = this.GetComponent<Text> ();	
+		coinText.text = SceneController.scene.coinCollected.ToString();
 	}
 }
