@@ -12,7 +12,7 @@ public class MainMenuNav : MonoBehaviour {
 
 	private float loadingTime = 0;
 	private bool isMultiBtnPressed = false;
-	private bool isSingleBntPressed = false;
+	private bool isSingleBtnPressed = false;
 	private bool isSettingBtnPressed = false;
 	// Use this for initialization
 	void Start () {
@@ -25,7 +25,7 @@ public class MainMenuNav : MonoBehaviour {
 	/// </summary>
 	public void SingleBtnPressed (){
 		if (GameController.loadingCompleted) {
-						isSingleBntPressed = true;
+						isSingleBtnPressed = true;
 						GameController.StartMenuSound ();
 						animator.SetBool ("isLoaded", false);
 				}
@@ -53,7 +53,7 @@ public class MainMenuNav : MonoBehaviour {
 			controls.SetActive (true);
 			loading.SetActive(false);			
 			// Once any button is pressed, isLoaded stays false so the exit animation can finish.
-			if(!isMultiBtnPressed && !isSingleBntPressed && !isSettingBtnPressed)				
+			if(!isMultiBtnPressed && !isSingleBtnPressed && !isSettingBtnPressed)				
 				animator.SetBool("isLoaded",true);
 			
 			// Resets time scale in case a level was left while paused.
@@ -107,7 +107,7 @@ public class MainMenuNav : MonoBehaviour {
 	/// set.
 	/// </summary>
 	public void animCompletedCallback(){		
-		if (isSingleBntPressed)
+		if (isSingleBtnPressed)
 						LoadSinglePlayer ();
 				else if (isMultiBtnPressed)
 						LoadMultiplayer ();
