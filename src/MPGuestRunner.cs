@@ -46,7 +46,7 @@ public class MPGuestRunner : MonoBehaviour {
     public AudioClip treatClip;
     public AudioClip skateClip;
     public AudioClip rocketClip;
-    private float testAngle = 0;
+    private float rotateAngle = 0;
 
     public GameObject magnet;
     public GameObject avatar;

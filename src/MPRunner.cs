@@ -49,7 +49,7 @@ public class MPRunner : MonoBehaviour {
     public AudioClip skateClip;
     public AudioClip rocketClip;
     public float positionUpdateDelay = 1;
-    private float testAngle = 0;
+    private float rotateAngle = 0;
 
     public GameObject magnet;
     public GameObject shield;

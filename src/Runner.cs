@@ -56,7 +56,7 @@ public class Runner : MonoBehaviour
     public AudioClip skateClip;
     public AudioClip rocketClip;
 
-    float testAngle;
+    float rotateAngle;
 	Rigidbody2D rb2d;
 	Animator anim;
     SpriteRenderer sprite;
@@ -123,7 +123,7 @@ public class Runner : MonoBehaviour
 		SceneController.scene.runTime += Time.deltaTime;
 
 		//update rotateAngle for animation
-		this.testAngle = this.transform.localEulerAngles.z;
+		this.rotateAngle = this.transform.localEulerAngles.z;
 
 		//automatic maximum speed add
 		float maxSpeed;
