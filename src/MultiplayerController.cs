@@ -633,7 +633,7 @@ public class MultiplayerController: MonoBehaviour, RealTimeMultiplayerListener
 				int otherVer = m.ints[4];
 				// RoomNavScript reacts to isOutdated by leaving the room and showing the update
 				// dialog.
-				if (otherVer > MPC_VERSION && otherVer - 1 < 100) {
+				if (otherVer > MPC_VERSION && otherVer <= 100) {
 					Debug.Log("other player has newer MPC_VERSION");
 					isOutdated = true;
 					latestMPCVer = otherVer;
