@@ -17,7 +17,7 @@ public class LevelTests : GameTest
 	static void Land() { Scenes.groundCheck.SendMessage("OnTriggerEnter2D", Scenes.floor.GetComponent<Collider2D>()); }
 
 	[Fact]
-	public void Job09_Running()
+	public void Running()
 	{
 		Runner runner = Level();
 		Rigidbody2D body = runner.GetComponent<Rigidbody2D>();
@@ -52,7 +52,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job09_SwipeRightAfterAnOnScreenButtonActs()
+	public void SwipeRightAfterAnOnScreenButtonActs()
 	{
 		Runner runner = Level();
 		Land();
@@ -61,7 +61,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_ObstaclesAndHealth_DeathStopsAndLoadsResult()
+	public void ObstaclesAndHealth_DeathStopsAndLoadsResult()
 	{
 		Runner runner = Level();
 		Touch(Scenes.triggers[0], runner.gameObject);
@@ -93,7 +93,7 @@ public class LevelTests : GameTest
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void Job10_NoDamageWhileSkatingOrOnARocket(bool skate)
+	public void NoDamageWhileSkatingOrOnARocket(bool skate)
 	{
 		Runner runner = Level();
 		if (skate) runner.StartSkate(); else runner.StartRocket();
@@ -102,7 +102,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_CrouchBlockerAndFloorTrapRules()
+	public void CrouchBlockerAndFloorTrapRules()
 	{
 		Runner runner = Level();
 		CrouchBlocker low = Scenes.Trigger<CrouchBlocker>("Low", "Untagged", 40);
@@ -131,7 +131,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_Pickups()
+	public void Pickups()
 	{
 		Runner runner = Level();
 		Land();
@@ -163,7 +163,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_CameraAndScenery()
+	public void CameraAndScenery()
 	{
 		Runner runner = Level();
 		Camera cam = Scenes.cameraMove.GetComponent<Camera>();
@@ -218,7 +218,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_Pause()
+	public void PauseAndResume()
 	{
 		Runner runner = Level();
 		PauseMenu pause = Pause();
@@ -258,7 +258,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_LevelResult_FinishingLevel1RecordsIt()
+	public void LevelResult_FinishingLevel1RecordsIt()
 	{
 		GameController.IsTutorial1Passed = true;
 		Level();
@@ -283,7 +283,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_LevelResult_LastPartCompletesTheEpisode()
+	public void LevelResult_LastPartCompletesTheEpisode()
 	{
 		Boot();
 		for (int level = 1; level <= 9; level++)
@@ -312,7 +312,7 @@ public class LevelTests : GameTest
 	[InlineData(2, 3, 2)]
 	[InlineData(1, 3, 1)]
 	[InlineData(0, 0, 3)]
-	public void Job14_LevelResult_StarsFromTheShareOfCoins(int coins, int total, int stars)
+	public void LevelResult_StarsFromTheShareOfCoins(int coins, int total, int stars)
 	{
 		Boot();
 		Game.isFinish = true;
@@ -324,7 +324,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job14_LevelResult_NextLevelAndRunAgain()
+	public void LevelResult_NextLevelAndRunAgain()
 	{
 		Boot();
 		Game.lastLevelInt = 1;
@@ -340,7 +340,7 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void Job15_MapCompleted()
+	public void MapCompleted()
 	{
 		Boot();
 		GameController.setEpisodeSave(new DataStore.Episode { episodeNum = 1, isCompleted = true, stars = 2 });

@@ -8,7 +8,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
 	[Fact]
-	public void Job01_BootAndMainMenu()
+	public void BootAndMainMenu()
 	{
 		Load("mainMenuScene");
 		MainMenuNav menu = Scenes.menu;
@@ -31,7 +31,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job01_MainMenu_ErrorDialogAfterAMinuteLoadsLocally()
+	public void MainMenu_ErrorDialogAfterAMinuteLoadsLocally()
 	{
 		// The services never answer: GameController never starts, and no music is asked of it.
 		Scenes.MainMenu();
@@ -69,7 +69,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_Settings()
+	public void SettingsScreen()
 	{
 		Boot();
 		SettingScript settings = Settings();
@@ -106,7 +106,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_TestSaveAddsNoRunToTheTotals()
+	public void TestSaveAddsNoRunToTheTotals()
 	{
 		Boot();
 		Game.coinCollected = 5;
@@ -123,7 +123,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job05_MusicAndSounds()
+	public void MusicAndSounds()
 	{
 		Boot();
 		AudioSource music = Game.GetComponent<AudioSource>();
@@ -147,7 +147,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job16_LeaderboardsAndAchievements()
+	public void LeaderboardsAndAchievements()
 	{
 		Boot();
 		GameController.SubmitLeaderboard(1, 500);
@@ -173,7 +173,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job17_Ads()
+	public void Ads()
 	{
 		Boot();
 		InterstitialAd first = Game.interstitial;
@@ -186,7 +186,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Job21_DeveloperTools()
+	public void DeveloperTools()
 	{
 		GameObject tools = Obj("Tools");
 		tools.AddComponent<AllLevelCompleted>().RunAllCompleted();

@@ -57,7 +57,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_MultiplayerSelectAndRoom()
+	public void MultiplayerSelectAndRoom()
 	{
 		Boot();
 		Scenes.menu.MultiBtnPressed();
@@ -97,7 +97,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_QuickGameSignedOutAsksToSignIn()
+	public void QuickGameSignedOutAsksToSignIn()
 	{
 		NativeClient.DismissSignIn = true;
 		Boot();
@@ -112,7 +112,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_InviteSignedOutComesBackThenOpensOnceSignedIn()
+	public void InviteSignedOutComesBackThenOpensOnceSignedIn()
 	{
 		NativeClient.DismissSignIn = true;
 		Boot();
@@ -137,7 +137,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_Room_NewerPeerShowsTheUpdateDialog()
+	public void Room_NewerPeerShowsTheUpdateDialog()
 	{
 		RoomNavScript room = OpenRoom();
 		Receive("p2", MPMessage.MessageType.WaitState, new[] { 0, 0, 0, 0, 2 }, new[] { 10f });
@@ -148,7 +148,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job18_Room_TooFewPlayersRequeues()
+	public void Room_TooFewPlayersRequeues()
 	{
 		RoomNavScript room = OpenRoom();
 		NativeClient.Leave("p2");
@@ -172,7 +172,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_MultiplayerRace_GuestCoinsAreNotCounted()
+	public void MultiplayerRace_GuestCoinsAreNotCounted()
 	{
 		OpenRoom();
 		UnityEngine.SceneManagement.SceneManager.LoadScene("MPcityScene");
@@ -239,7 +239,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job19_MPMessage_RoundTripsAndRejectsTruncatedBytes()
+	public void MPMessage_RoundTripsAndRejectsTruncatedBytes()
 	{
 		MPMessage m = new MPMessage { id = 3, type = MPMessage.MessageType.RunAction, action = MPMessage.ActionType.GetRocket,
 			ints = new[] { 1, 2 }, floats = new[] { 1.5f }, strs = new[] { "a", null }, bools = new[] { true }, senderId = "p2" };
@@ -259,7 +259,7 @@ public class MultiplayerTests : GameTest
 	}
 
 	[Fact]
-	public void Job20_MultiplayerResult_PrizeByPlaceSavedOnce()
+	public void MultiplayerResult_PrizeByPlaceSavedOnce()
 	{
 		OpenRoom();
 		NativeClient.Join("p3", "Third Beagle");

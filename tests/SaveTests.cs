@@ -10,7 +10,7 @@ public class SaveTests : GameTest
 	public class Foreign { public long totalCoin = 99; }
 
 	[Fact]
-	public void Job02_LocalSave_ComesBackWhole()
+	public void LocalSave_ComesBackWhole()
 	{
 		DataStore.saveGame.totalCoin = 42;
 		GameController.setLevelSave(new DataStore.Level { levelNum = 3, stars = 2, isCompleted = true });
@@ -27,7 +27,7 @@ public class SaveTests : GameTest
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void Job02_LocalSave_ForeignOrUnreadableFileGivesFreshSaveWrittenOverNext(bool foreign)
+	public void LocalSave_ForeignOrUnreadableFileGivesFreshSaveWrittenOverNext(bool foreign)
 	{
 		File.WriteAllBytes(Application.persistentDataPath + "/savedGames.gd", foreign ? Serialize(new Foreign()) : new byte[] { 1, 2, 3 });
 		DataStore.saveGame.totalCoin = 5;
@@ -42,7 +42,7 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_CloudSignInAndSync()
+	public void CloudSignInAndSync()
 	{
 		NativeClient.Slots["savedGame"] = new NativeClient.Slot { Data = Serialize(new DataStore { totalCoin = 20, totalPlayTime = 20 }) };
 		DataStore.saveGame.totalPlayTime = 10;
@@ -74,7 +74,7 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_CloudSync_LocalCopyWithMorePlayTimeWins()
+	public void CloudSync_LocalCopyWithMorePlayTimeWins()
 	{
 		NativeClient.Slots["savedGame"] = new NativeClient.Slot { Data = Serialize(new DataStore { totalCoin = 10, totalPlayTime = 20 }) };
 		DataStore.saveGame.totalPlayTime = 30;
@@ -88,7 +88,7 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_CloudSync_EmptySlotLoadsLocally()
+	public void CloudSync_EmptySlotLoadsLocally()
 	{
 		DataStore.saveGame.totalCoin = 12;
 		DataStore.SaveLocal();
@@ -102,7 +102,7 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_DismissedSignInIsRemembered()
+	public void DismissedSignInIsRemembered()
 	{
 		NativeClient.DismissSignIn = true;
 		Boot();
@@ -117,7 +117,7 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_ShowSelectUI_LoadsTheStoredSlotOrLocal()
+	public void ShowSelectUI_LoadsTheStoredSlotOrLocal()
 	{
 		DataStore.saveGame.totalCoin = 3;
 		DataStore.SaveLocal();

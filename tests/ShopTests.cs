@@ -6,7 +6,7 @@ using Xunit;
 public class ShopTests : GameTest
 {
 	[Fact]
-	public void Job06_PetShop_BuyOnceWearAndGoOn()
+	public void PetShop_BuyOnceWearAndGoOn()
 	{
 		Boot();
 		GameController.TotalCoinCollected = 150;
@@ -38,7 +38,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job06_PetShop_NotEnoughCoinsBuysNothing()
+	public void PetShop_NotEnoughCoinsBuysNothing()
 	{
 		Boot();
 		GameController.TotalCoinCollected = 79;
@@ -61,7 +61,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job07_EpisodeAndLevelSelect_PartUnlocksAfterTheLevelBefore()
+	public void EpisodeAndLevelSelect_PartUnlocksAfterTheLevelBefore()
 	{
 		Boot();
 		Load("episodeSelectScene");
@@ -93,7 +93,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job07_LevelSelect_ChosenEpisodeAndPassedTutorial()
+	public void LevelSelect_ChosenEpisodeAndPassedTutorial()
 	{
 		Boot();
 		GameController.IsTutorial1Passed = true;
@@ -110,7 +110,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void Job08_Tutorials()
+	public void Tutorials()
 	{
 		Boot();
 		Assert.Equal("tutorial5Scene", GameController.EpisodeConst.getLevelScene(5));
